@@ -1,0 +1,36 @@
+using Rendario.Applications.Perseus.Plugin.SEM.Infrastructure;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Rendario.Applications.Perseus.Plugin.SEM.Plugin.ControlPlugins.LeftPanel
+{
+    public class FocusSettingsControlPlugin : Maps.Plugins.Interfaces.Controls.ITileLayerMainEditControl
+    {
+        public string HeaderImageResourceString { get; } = "microscopy.beam.focus.img";
+
+        public FocusSettingsControlPlugin(Control control, Guid pluginGuid)
+        {
+            Control = control;
+            PluginGuid = pluginGuid;
+        }
+
+        public Guid PluginGuid { get; }
+        public Control Control { get; }
+
+        public string Header => "Focus";
+        /// <summary>
+        /// Ordering hint for where this panel appears among the edit controls.
+        /// </summary>
+        public int RequestedPositionInUi => 20;
+
+        /// <summary>
+        /// Serves only layers created by this plugin, and the cast requires the layer to implement
+        /// ILayerPluginInfo.
+        /// </summary>
+        public bool CanServe(Maps.Plugins.Interfaces.ITileLayer layer)
+        {
+            return ((Maps.Plugins.Interfaces.ILayerPluginInfo)layer).PluginGuid == PluginGuid;
+        }
+    }
+}

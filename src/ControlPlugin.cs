@@ -1,4 +1,3 @@
-using Rendario.Applications.Perseus.Plugin.SEM.Interfaces;
 using Rendario.Applications.Perseus.Plugin.SEM.ViewModels;
 using Maps.Plugins.Interfaces;
 using Maps.Plugins.Interfaces.Controls;

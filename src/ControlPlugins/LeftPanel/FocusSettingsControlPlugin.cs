@@ -1,4 +1,3 @@
-using Rendario.Applications.Perseus.Plugin.SEM.Infrastructure;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,0 +1,16 @@
+using System;
+using System.Windows.Controls;
+using Maps.Plugins.Interfaces.Controls;
+
+namespace Rendario.Applications.Perseus.Plugin.SEM.Plugin
+{
+    /// <summary>
+    /// A tab of the application's settings window.
+    /// </summary>
+    public class SettingsTabControlPlugin : ISettingsTabControl
+    {
+        public SettingsTabControlPlugin(Control control, Guid pluginGuid, string header, object viewModel, bool isAdvanced = false)
+        {
+        }
+    }
+}

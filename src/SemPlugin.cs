@@ -632,6 +632,7 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.Plugin
             serviceFactory.GetService<IAddJobEngineService>().AddJobEngine(mapsJobEngineAdapter);
             pluginList.Add(mapsJobEngineAdapter);
             pluginList.Add(new JobDetailsControlProvider(semTileLayerListService, semProjectHelper));
+            pluginList.Add(new SemAnalyticsConsumer(microscope));
 
             // No reference is kept to this watcher. It lives only through whatever references its
             // own constructor creates.

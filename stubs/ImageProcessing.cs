@@ -1,4 +1,5 @@
-// Stand-in for the image processing libraries (Common.SimpleImageProcessing, BraroTec.*) and their logging.
+// Stand-in for the image processing libraries (Common.SimpleImageProcessing, BraroTec.*) and their logging, and
+// for the open-source file wrapper (SystemInterface.IO, SystemWrapper.IO), which no registry here serves.
 using BraroTec.ProcessingService.Common.Logging;
 
 namespace BraroTec.ProcessingService.Common.Logging

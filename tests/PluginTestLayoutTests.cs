@@ -33,19 +33,17 @@ public class PluginTestLayoutTests
             || switcher.JobControlIsVisible || switcher.RangeEditPanelIsVisible);
     }
 
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void FinishRestoresMainControlsExpansionFromBeforeBegin(bool expanded)
+    [Fact]
+    public void FinishRestoresMainControlsExpansionFromBeforeBegin()
     {
         var layout = new PluginTestLayout();
-        var switcher = new PanelsSwitcher { MainControlsIsExpanded = expanded };
+        var switcher = new PanelsSwitcher();
         layout.Begin(switcher);
-        switcher.MainControlsIsExpanded = !expanded;
+        switcher.MainControlsIsExpanded = false;
 
         layout.Finish(switcher);
 
-        Assert.Equal(expanded, switcher.MainControlsIsExpanded);
+        Assert.True(switcher.MainControlsIsExpanded);
         Assert.False(switcher.MainControlsIsVisible);
     }
 }

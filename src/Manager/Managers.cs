@@ -123,6 +123,7 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.Manager
 
         public void Dispose()
         {
+            // Nothing is held that needs releasing.
         }
     }
 
@@ -231,6 +232,7 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.Manager
 
         public void Dispose()
         {
+            // Nothing is held that needs releasing.
         }
     }
 

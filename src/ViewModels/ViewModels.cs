@@ -44,6 +44,7 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.ViewModels
 
         public void Dispose()
         {
+            // Nothing is held that needs releasing.
         }
     }
 

@@ -11,6 +11,17 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.Plugin
     {
         public SettingsTabControlPlugin(Control control, Guid pluginGuid, string header, object viewModel, bool isAdvanced = false)
         {
+            Control = control;
+            PluginGuid = pluginGuid;
+            Header = header;
+            ViewModel = viewModel;
+            IsAdvanced = isAdvanced;
         }
+
+        public Control Control { get; private set; }
+        public Guid PluginGuid { get; private set; }
+        public string Header { get; private set; }
+        public object ViewModel { get; private set; }
+        public bool IsAdvanced { get; private set; }
     }
 }

@@ -85,8 +85,15 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.ViewModels
         public ProcessingStatusViewModel(Control view, Guid pluginGuid, string header, IProcessingStatusService processingStatusService,
             IZStackBrowserService zStackBrowserService)
         {
+            Control = view;
+            PluginGuid = pluginGuid;
+            Header = header;
             view.DataContext = this;
         }
+
+        public Control Control { get; private set; }
+        public Guid PluginGuid { get; private set; }
+        public string Header { get; private set; }
     }
 
     public class VolumeScopeWorkflow : IWorkflow
@@ -95,14 +102,24 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.ViewModels
             ILayersManagerService layersManagerService, ILayerLockService layerLockService, ISelectionService selectionService,
             IViewerInteractionService viewerInteractionService, ISemProjectHelper semProjectHelper)
         {
+            Steps = steps;
         }
+
+        public List<IWorkflowStep> Steps { get; private set; }
     }
 
     public class VolumeScopeWorkflowStep : IWorkflowStep
     {
         public VolumeScopeWorkflowStep(string name, string iconResource, StepPosition position)
         {
+            Name = name;
+            IconResource = iconResource;
+            Position = position;
         }
+
+        public string Name { get; private set; }
+        public string IconResource { get; private set; }
+        public StepPosition Position { get; private set; }
     }
 
     public class VolumeScopeAppState : IApplicationState

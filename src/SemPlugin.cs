@@ -467,9 +467,10 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.Plugin
                 microscope.JobTypeService = jobTypeService;
             
             // jobTypeService is the same object as semProjectHelper.JobTypeService, which was
-            // already added above, so pluginList now holds it twice. GetService returns the first
-            // match, so this has no effect there, but GetServices yields it twice.
-            pluginList.Add(jobTypeService);
+            // already added above, so it is added only when pluginList does not hold it yet and
+            // GetServices yields it once.
+            if (!pluginList.Contains(jobTypeService))
+                pluginList.Add(jobTypeService);
 
             processingStatusService = new ProcessingStatusService(
                 processingManagerService, tileLayerDataCache, layersManagerService, semProjectHelper,

@@ -935,9 +935,9 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.Plugin
                     uiPopulationService.AddControl(new SettingsTabControlPlugin(microscopeSettingsView, PluginGuid, "SettingsTab.Microscope", microscopeSettingsViewModel));
 
                     var snapshotSettingsView = new TilePreviewSettingsView();
-                    var snapshotSettingsViewViewModel = new SemTilePreviewSettingsViewModel(this.microscope, this.semAppSettingsService);
-                    snapshotSettingsView.DataContext = snapshotSettingsViewViewModel;
-                    uiPopulationService.AddControl(new SettingsTabControlPlugin(snapshotSettingsView, PluginGuid, "SettingsTab.Snapshot", snapshotSettingsViewViewModel));
+                    var snapshotSettingsViewModel = new SemTilePreviewSettingsViewModel(this.microscope, this.semAppSettingsService);
+                    snapshotSettingsView.DataContext = snapshotSettingsViewModel;
+                    uiPopulationService.AddControl(new SettingsTabControlPlugin(snapshotSettingsView, PluginGuid, "SettingsTab.Snapshot", snapshotSettingsViewModel));
 
 
                     if (microscope.IsVolumeScope)
@@ -1037,9 +1037,9 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.Plugin
             Log.Trace(this, "    [-] Initialize Workflow");
         }
 
-        private void HookOfTilelayerCreation(string neco)
+        private void HookOfTilelayerCreation(string handlerName)
         {
-            Log.Trace(this, "HookOfTilelayerCreation: " + neco);
+            Log.Trace(this, "HookOfTilelayerCreation: " + handlerName);
         }
 
         private ITileLayer CreateTileLayerHandler(TileLayerCreationParameters parameters)

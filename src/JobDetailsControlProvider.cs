@@ -43,7 +43,7 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.Plugin
         /// </summary>
         public void SetIsScheduledForChildren(IJob job, bool value)
         {
-            if (job is global::Plugin.SEM.Interfaces.ISbfiJobParamaters sbfiParams)
+            if (job is global::Plugin.SEM.Interfaces.ISbfiJobParamaters)
             {
                 currentViewModel?.SetSubJobsAcquisition(value);
             }

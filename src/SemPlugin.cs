@@ -1195,7 +1195,7 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.Plugin
         {
             get
             {
-                return (microscope != null) ? true : false;
+                return microscope != null;
             }
         }
 

@@ -24,12 +24,11 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.Plugin.ControlPlugins.LeftPan
         public int RequestedPositionInUi => 20;
 
         /// <summary>
-        /// Serves only layers created by this plugin, and the cast requires the layer to implement
-        /// ILayerPluginInfo.
+        /// Serves only layers created by this plugin.
         /// </summary>
         public bool CanServe(Maps.Plugins.Interfaces.ITileLayer layer)
         {
-            return ((Maps.Plugins.Interfaces.ILayerPluginInfo)layer).PluginGuid == PluginGuid;
+            return layer.PluginGuid == PluginGuid;
         }
     }
 }
